@@ -455,14 +455,14 @@ public class InitBG : MonoBehaviour {
 			pos.x += 2f;
 		}
 
-		// Power1 and Power3 each have a 1-in-50 chance per batch, and Power4 1 in 100. They are
-		// placed 2 units past the batch end.
+		// Power1, Power2 and Power3 each have a 1-in-50 chance per batch, and Power4 1 in 100. They
+		// are placed 2 units past the batch end.
 		if (Random.Range (0, 50) == 0) {
 			GameObject go = ObjectPoolerManager.Instance.Power1Pooler.GetPooledObject ();
 			go.transform.position = pos;
 			go.SetActive (true);
 		}
-		if (Random.Range (1, 50) == 0) {
+		if (Random.Range (0, 50) == 0) {
 			GameObject go = ObjectPoolerManager.Instance.Power2Pooler.GetPooledObject ();
 			go.transform.position = pos;
 			go.SetActive (true);
