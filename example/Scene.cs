@@ -57,7 +57,7 @@ public static class Scene {
 		player.AddComponent<PlayerMain> ();
 		PlayerCollider hits = player.AddComponent<PlayerCollider> ();
 		foreach (string part in new [] { "Model", "Shadow", "RunEffect", "MagnetEffect", "ShieldAEffect", "ShieldBEffect", "Camera", "Sounds" }) {
-			child (player, part).SetActive (!part.EndsWith ("AEffect") && !part.EndsWith ("BEffect") && part != "MagnetEffect");
+			child (player, part).SetActive (!part.StartsWith ("Magnet") && !part.StartsWith ("Shield"));
 		}
 		child (player.transform.GetChild (7).gameObject, "RunSound").AddComponent<AudioSource> ();
 

@@ -9,7 +9,7 @@ public class SwipeManager : MonoBehaviour {
 
 	public static Swipe SwipeDirection;
 	// The shortest drag, in pixels, that counts as a swipe.
-	public float minSwipeLength = 50f;
+	private const float MIN_SWIPE = 50f;
 
 	private Vector3 mPress;
 	private static readonly Swipe[] sWays = { Swipe.Right, Swipe.UpRight, Swipe.Up, Swipe.UpLeft, Swipe.Left, Swipe.DownLeft, Swipe.Down, Swipe.DownRight };
@@ -21,7 +21,7 @@ public class SwipeManager : MonoBehaviour {
 		}
 		if (Input.GetMouseButtonUp (0)) {
 			Vector3 drag = Input.mousePosition - mPress;
-			if (Math.Sqrt (drag.x * drag.x + drag.y * drag.y) >= minSwipeLength) {
+			if (Math.Sqrt (drag.x * drag.x + drag.y * drag.y) >= MIN_SWIPE) {
 				int way = (int)Math.Round (Math.Atan2 (drag.y, drag.x) / (Math.PI / 4));
 				SwipeDirection = sWays [(way + 8) % 8];
 			}
