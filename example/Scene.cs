@@ -2,6 +2,7 @@
 // the run set going, and timed input fed to the stand-in's frame loop. The tests use it too.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,6 +15,7 @@ public static class Scene {
 	/// </summary>
 	public class Press {
 		public string name;
+		public KeyCode? key;
 		public int from, to;
 	}
 
@@ -147,14 +149,14 @@ public static class Scene {
 	public static Press parse (string word) {
 		string[] parts = word.Split ('@');
 		string[] times = parts.Length == 2 ? parts [1].Split ('-') : new string[0];
-		bool key = Enum.TryParse (parts [0], out KeyCode _) && !char.IsDigit (parts [0] [0]);
+		bool key = Enum.TryParse (parts [0], out KeyCode code) && !char.IsDigit (parts [0] [0]);
 		bool other = parts [0] == "Click" || parts [0] == "Cardboard" || parts [0].StartsWith ("Swipe") && Enum.TryParse (parts [0].Substring (5), out Swipe way) && way != Swipe.None;
 		if (!(key || other) || times.Length < 1 || times.Length > (key ? 2 : 1)
-			|| !float.TryParse (times [0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float from)
-			|| !float.TryParse (times [times.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float to)) {
+			|| !float.TryParse (times [0], NumberStyles.Float, CultureInfo.InvariantCulture, out float from)
+			|| !float.TryParse (times [times.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float to)) {
 			return null;
 		}
-		return new Press { name = parts [0], from = Math.Max (1, (int)Math.Round (from * 60)), to = Math.Max (1, (int)Math.Round (to * 60)) };
+		return new Press { name = parts [0], key = key ? code : null, from = Math.Max (1, (int)Math.Round (from * 60)), to = Math.Max (1, (int)Math.Round (to * 60)) };
 	}
 
 	/// <summary>
@@ -167,12 +169,12 @@ public static class Scene {
 			Input.keys.Clear ();
 			Cardboard.SDK.Triggered = false;
 			foreach (Press p in presses) {
-				if (Enum.TryParse (p.name, out KeyCode key)) {
+				if (p.key != null) {
 					if (n >= p.from && n <= p.to) {
-						Input.keys.Add (key);
+						Input.keys.Add (p.key.Value);
 					}
 					if (n == p.from) {
-						Input.keysDown.Add (key);
+						Input.keysDown.Add (p.key.Value);
 					}
 				} else if (p.name == "Cardboard") {
 					Cardboard.SDK.Triggered = n == p.from;
