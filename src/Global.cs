@@ -34,6 +34,7 @@ public static class Global {
 	// Magnet and shield times in minutes (times 60 gives seconds), by upgrade level.
 	public static float[] s_marget = { 0.25f, 0.33f, 0.5f, 0.75f, 1f };
 	public static float[] s_shield_a = { 0.25f, 0.33f, 0.5f, 0.75f, 1f };
+	public static float[] s_shield_b = { 0.25f, 0.33f, 0.5f, 0.75f, 1f };
 
 	// The guide panel's text for each step.
 	public static string[] s_guild = {

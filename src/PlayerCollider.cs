@@ -9,6 +9,7 @@ public class PlayerCollider : MonoBehaviour {
 	private bool isDefenseB;
 	private bool isFalling;
 	private bool isObStacle;
+	private Coroutine[] mBlink = new Coroutine[3];
 
 	public GameObject btnPause;
 	public Sprite sPlay;
@@ -57,19 +58,28 @@ public class PlayerCollider : MonoBehaviour {
 				isMaget = true;
 				transform.GetChild (3).gameObject.SetActive (true);
 				CancelInvoke ("disableMaget");
+				if (mBlink [0] != null) {
+					StopCoroutine (mBlink [0]);
+				}
 				// The duration is 60 seconds times the table value for the saved level.
-				// CancelInvoke restarts the timer on a repeat pickup.
+				// CancelInvoke restarts the timer on a repeat pickup, and a closing blink is stopped.
 				Invoke ("disableMaget", 60f * Global.s_marget [PlayerPrefs.GetInt (Global.PW_MARGET)]);
 			} else if (col.name.Equals ("ShieldA")) {				
 				isDefenseA = true;
 				transform.GetChild (4).gameObject.SetActive (true);
 				CancelInvoke ("disableShieldA");
+				if (mBlink [1] != null) {
+					StopCoroutine (mBlink [1]);
+				}
 				Invoke ("disableShieldA", 60f * Global.s_shield_a [PlayerPrefs.GetInt (Global.PW_SHIELDA)]);
 			} else if (col.name.Equals ("ShieldB")) {				
 				isDefenseB = true;
 				transform.GetChild (5).gameObject.SetActive (true);
 				CancelInvoke ("disableShieldB");
-				Invoke ("disableShieldB", 60f * Global.s_marget [PlayerPrefs.GetInt (Global.PW_SHIELDB)]);
+				if (mBlink [2] != null) {
+					StopCoroutine (mBlink [2]);
+				}
+				Invoke ("disableShieldB", 60f * Global.s_shield_b [PlayerPrefs.GetInt (Global.PW_SHIELDB)]);
 			}
 
 			AudioManager.Instance.PlayPower ();
@@ -114,15 +124,15 @@ public class PlayerCollider : MonoBehaviour {
 	}
 
 	private void disableMaget(){
-		StartCoroutine (waitDisable (0, transform.GetChild (3).gameObject));
+		mBlink [0] = StartCoroutine (waitDisable (0, transform.GetChild (3).gameObject));
 	}
 
 	private void disableShieldA(){
-		StartCoroutine (waitDisable (1, transform.GetChild (4).gameObject));
+		mBlink [1] = StartCoroutine (waitDisable (1, transform.GetChild (4).gameObject));
 	}
 
 	private void disableShieldB(){
-		StartCoroutine (waitDisable (2, transform.GetChild (5).gameObject));
+		mBlink [2] = StartCoroutine (waitDisable (2, transform.GetChild (5).gameObject));
 	}
 
 	/// <summary>

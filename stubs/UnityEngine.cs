@@ -258,8 +258,19 @@ namespace UnityEngine {
 		/// <summary>
 		/// Runs the routine to its first yield now, and on after each WaitForSeconds while the object is active.
 		/// </summary>
-		public void StartCoroutine (IEnumerator routine) {
-			Engine.resume (new Engine.Timer { target = this, routine = routine });
+		public Coroutine StartCoroutine (IEnumerator routine) {
+			Engine.Timer t = new Engine.Timer { target = this, routine = routine };
+			Engine.resume (t);
+			return t;
+		}
+
+		public void StopCoroutine (Coroutine routine) {
+			Engine.timers.Remove ((Engine.Timer)routine);
+		}
+	}
+
+	public class Coroutine {
+		internal Coroutine () {
 		}
 	}
 
@@ -373,7 +384,7 @@ namespace UnityEngine {
 	/// The frame loop, the host's side of the engine.
 	/// </summary>
 	public static class Engine {
-		internal class Timer {
+		internal class Timer : Coroutine {
 			internal MonoBehaviour target;
 			internal string method;
 			internal IEnumerator routine;

@@ -149,6 +149,11 @@ public class GameTests : IDisposable {
 		play (0.6f);
 		Assert.False (near.activeSelf);
 		Assert.True (far.activeSelf);
+		// A second magnet during the first one's closing blink starts a fresh time.
+		play (15);
+		place (pools.Power2Pooler, player.position.x, player.position.z);
+		play (3);
+		Assert.True (player.GetChild (3).gameObject.activeSelf);
 	}
 
 	[Fact]
