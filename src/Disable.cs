@@ -44,36 +44,36 @@ public class Disable : MonoBehaviour
         {
             mIsGuild = true;
             // Relies on the guide panel being the Canvas's fifth child.
-            Transform mGuild = GameObject.Find("Canvas").transform.GetChild(4);
+            Transform pnGuild = GameObject.Find("Canvas").transform.GetChild(4);
             if (Global.curGuild == 0)
-                mGuild.gameObject.SetActive(true);
-            else if(Global.curGuild == 6) mGuild.gameObject.SetActive(false);
+                pnGuild.gameObject.SetActive(true);
+            else if(Global.curGuild == 6) pnGuild.gameObject.SetActive(false);
             // Reads curGuild before it is incremented, so s_guild needs an entry for every step
             // reached.
-            mGuild.GetChild(1).GetComponent<Text>().text = Global.s_guild[Global.curGuild] + "";
+            pnGuild.GetChild(1).GetComponent<Text>().text = Global.s_guild[Global.curGuild] + "";
             switch (Global.curGuild )
             {
                 case 1:
-                    mGuild.GetChild(2).eulerAngles = new Vector3(0, 0, -90);
+                    pnGuild.GetChild(2).eulerAngles = new Vector3(0, 0, -90);
                     break;
 
                 case 2:
-                    mGuild.GetChild(2).gameObject.SetActive(false);
-                        mGuild.GetChild(0).gameObject.SetActive(true);
+                    pnGuild.GetChild(2).gameObject.SetActive(false);
+                        pnGuild.GetChild(0).gameObject.SetActive(true);
                     break;
 
                 case 3:
-                    mGuild.GetChild(2).gameObject.SetActive(true);
-                    mGuild.GetChild(0).gameObject.SetActive(false);
+                    pnGuild.GetChild(2).gameObject.SetActive(true);
+                    pnGuild.GetChild(0).gameObject.SetActive(false);
 
-                    mGuild.GetChild(2).eulerAngles = new Vector3(0, 0, 0);
+                    pnGuild.GetChild(2).eulerAngles = new Vector3(0, 0, 0);
                     break;
 
                 case 4:
-                    mGuild.GetChild(2).eulerAngles = new Vector3(0, 0, 180);
+                    pnGuild.GetChild(2).eulerAngles = new Vector3(0, 0, 180);
                     break;
                 case 5:
-                    mGuild.GetChild(2).gameObject.SetActive(false);
+                    pnGuild.GetChild(2).gameObject.SetActive(false);
                     break;
                 case 6:
                      PlayerPrefs.SetInt(Global.GUILD, 1);

@@ -8,7 +8,7 @@ public class PlayerCollider : MonoBehaviour {
 	private bool isDefenseA;
 	private bool isDefenseB;
 	private bool isFalling;
-	private bool isObStacle;
+	private bool isObstacle;
 	private Coroutine[] mBlink = new Coroutine[3];
 
 	public GameObject btnPause;
@@ -23,7 +23,7 @@ public class PlayerCollider : MonoBehaviour {
 		isDefenseA = false;
 		isDefenseB = false;
 		isFalling = false;
-		isObStacle = false;
+		isObstacle = false;
 	}
 
 	// Update is called once per frame
@@ -32,19 +32,19 @@ public class PlayerCollider : MonoBehaviour {
 			ValriroUtil.useMaget (transform.position, 10f);
 		}
 		if (isFalling) {
-			Vector3 eularAngle = transform.position;
-			eularAngle.y -= 3f * Time.smoothDeltaTime;
-			transform.position = eularAngle;
-			eularAngle = transform.eulerAngles;
-			eularAngle.y += 100f * Time.smoothDeltaTime;
-			eularAngle.z += 100f * Time.smoothDeltaTime;
-			transform.eulerAngles = eularAngle;
+			Vector3 v3 = transform.position;
+			v3.y -= 3f * Time.smoothDeltaTime;
+			transform.position = v3;
+			v3 = transform.eulerAngles;
+			v3.y += 100f * Time.smoothDeltaTime;
+			v3.z += 100f * Time.smoothDeltaTime;
+			transform.eulerAngles = v3;
 		} else {
 			// After an obstacle hit the player spins 50 degrees per second around y.
-			if (isObStacle) {
-				Vector3 eularAngle = transform.eulerAngles;
-				eularAngle.y += 50f * Time.smoothDeltaTime;
-				transform.eulerAngles = eularAngle;
+			if (isObstacle) {
+				Vector3 eulerAngle = transform.eulerAngles;
+				eulerAngle.y += 50f * Time.smoothDeltaTime;
+				transform.eulerAngles = eulerAngle;
 			}
 		}
 	}
@@ -114,7 +114,7 @@ public class PlayerCollider : MonoBehaviour {
 					// isDeath keeps a second obstacle contact from running setDeath again.
 					if (!Global.isDeath) {
 						AudioManager.Instance.PlayHit ();
-						isObStacle = true;
+						isObstacle = true;
 						GetComponent<Animator> ().SetInteger ("State", 6);
 						setDeath ();
 					}

@@ -131,9 +131,9 @@ public class PlayerMain : MonoBehaviour {
 		if (!Global.isDeath) {			
 			Global.camMove.y = 0;
 			isUpdateMove = true;		
-			Vector3 v3spawm = GetComponent<BoxCollider> ().center;
-			v3spawm.y = 0.4f;
-			GetComponent<BoxCollider> ().center = v3spawm;
+			Vector3 center = GetComponent<BoxCollider> ().center;
+			center.y = 0.4f;
+			GetComponent<BoxCollider> ().center = center;
 			if (!Global.isPause) {
 				Running (0);
 			}
@@ -163,10 +163,10 @@ public class PlayerMain : MonoBehaviour {
 			// Drops any pending resetAni so only this 1-second timer ends the jump. The collider
 			// centre goes up to 2 here and down to -0.3 for a slide; resetAni puts it back at 0.4.
 			CancelInvoke ();
-			Vector3 v3spawm = GetComponent<BoxCollider> ().center;
+			Vector3 center = GetComponent<BoxCollider> ().center;
 
-			v3spawm.y = 2f;
-			GetComponent<BoxCollider> ().center = v3spawm;
+			center.y = 2f;
+			GetComponent<BoxCollider> ().center = center;
 
 			mAni.Play ("RunJump_ToLeft_2",0,0f);
 			mAni.SetInteger ("State", 4);
@@ -180,10 +180,10 @@ public class PlayerMain : MonoBehaviour {
 		if (mAni.GetInteger ("State") != 3) {	
 			CancelInvoke ();
 			Global.camMove.y = -0.5f;
-		    Vector3 v3spawm = GetComponent<BoxCollider> ().center;
+		    Vector3 center = GetComponent<BoxCollider> ().center;
 
-			v3spawm.y = -0.3f;
-			GetComponent<BoxCollider> ().center = v3spawm;	
+			center.y = -0.3f;
+			GetComponent<BoxCollider> ().center = center;	
 
 			mAni.Play ("SprintSlide_ToRight_R_3",0,0f);
 			mAni.SetInteger ("State", 3);
