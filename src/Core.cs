@@ -20,7 +20,7 @@ public class Core : MonoBehaviour {
 	void OnTriggerEnter(Collider col){
 		if (col.tag.Equals ("Player")) {
 			changeVector ();
-			Invoke("changeVector", 0.5f * 0.25f * Time.deltaTime);
+			Invoke("changeVector", 0.125f * Time.deltaTime);
 		}
 	}
 

@@ -356,11 +356,10 @@ public class InitBG : MonoBehaviour {
 	/// cancels the -7.5 the next piece applies, so that piece starts right at the forest end.
 	/// </summary>
 	private void initForest(){
-		GameObject go = null;
 		posLastRoad.x += 2.4f;
 		intObstaclesForest ();
 
-		go = ObjectPoolerManager.Instance.Forest2Pooler.GetPooledObject ();
+		GameObject go = ObjectPoolerManager.Instance.Forest2Pooler.GetPooledObject ();
 		go.transform.position = posLastRoad;
 		go.SetActive (true);
 		posLastRoad.z -= 10f * 21 + 14;
@@ -488,25 +487,22 @@ public class InitBG : MonoBehaviour {
 	/// offset of up to 1.5 either way.
 	/// </summary>
 	private IEnumerator intCoin(Vector3 pos, int state){
-		Vector3 fPos = pos;
-		int fState = state;
-
-		if (fState == 0) {
-			fPos.x += Random.Range (-1.5f, 1.5f);
-		} else if (fState == 1 || fState == 2) {
-			fPos.z -= Random.Range (-1.5f, 1.5f);
+		if (state == 0) {
+			pos.x += Random.Range (-1.5f, 1.5f);
+		} else if (state == 1 || state == 2) {
+			pos.z -= Random.Range (-1.5f, 1.5f);
 		}
 
 		for (int i = 0; i < 10; i++) {
 			GameObject go = ObjectPoolerManager.Instance.CoinPooler.GetPooledObject ();
-			if (fState == 0) {
-				fPos.z -= 2f;			
-			} else if (fState == 1) {
-				fPos.x -= 2f;
-			} else if (fState == 2) {
-				fPos.x += 2f;
+			if (state == 0) {
+				pos.z -= 2f;			
+			} else if (state == 1) {
+				pos.x -= 2f;
+			} else if (state == 2) {
+				pos.x += 2f;
 			}			            
-			go.transform.position = fPos;
+			go.transform.position = pos;
 			go.SetActive (true);
 			yield return new WaitForSeconds (0.1f);
 		}

@@ -86,8 +86,7 @@ public class PlayerCollider : MonoBehaviour {
 
 			GameObject goFire = ObjectPoolerManager.Instance.Fire2Pooler.GetPooledObject ();
 			goFire.SetActive (true);
-			Vector3 vector3Fire = col.transform.position;
-			goFire.transform.position = vector3Fire;
+			goFire.transform.position = col.transform.position;
 
 			// disable hides the pickup's parent object.
 			col.GetComponent<DisablePower> ().disable ();
@@ -174,11 +173,8 @@ public class PlayerCollider : MonoBehaviour {
 		pnSaveMe.SetActive (true);
 		btnPause.GetComponent<Image> ().sprite = sPlay;
 
-		int diamond;
-		int best;
-
-		diamond = PlayerPrefs.GetInt (Global.DIAMOND);
-		best = PlayerPrefs.GetInt (Global.BEST);
+		int diamond = PlayerPrefs.GetInt (Global.DIAMOND);
+		int best = PlayerPrefs.GetInt (Global.BEST);
 		// Run diamonds are added to the saved total, and the best distance is written only when it
 		// is beaten.
 		diamond += Global.curCoin;
